@@ -1,0 +1,39 @@
+using System.IO;
+using System.Security.AccessControl;
+using System.Security.Principal;
+
+namespace dalviZaService.Core
+{
+    internal class FileSecurityControl
+    {
+        public static void AddSecurityControll2File(string filePath)
+        {
+            System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
+            FileSecurity fileSecurity = fileInfo.GetAccessControl();
+            fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone",
+                FileSystemRights.FullControl, AccessControlType.Allow));
+            fileSecurity.AddAccessRule(new FileSystemAccessRule("Users",
+                FileSystemRights.FullControl, AccessControlType.Allow));
+            fileInfo.SetAccessControl(fileSecurity);
+        }
+
+        /// <summary>
+        /// 处理文件夹权限
+        /// </summary>
+        public static void AddSecurityControll2Folder(string dirPath)
+        {
+            bool pdwDisposition = false;
+
+            DirectoryInfo dInfo = new DirectoryInfo(dirPath);
+            DirectorySecurity dSecurity = dInfo.GetAccessControl(AccessControlSections.All);
+            InheritanceFlags iFlags = InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit;
+            FileSystemAccessRule everyoneRule = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
+            FileSystemAccessRule usersRule = new FileSystemAccessRule("Users", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
+
+            dSecurity.ModifyAccessRule(AccessControlModification.Add, everyoneRule, out pdwDisposition);
+            dSecurity.ModifyAccessRule(AccessControlModification.Add, usersRule, out pdwDisposition);
+
+            dInfo.SetAccessControl(dSecurity);
+        }
+    }
+}
