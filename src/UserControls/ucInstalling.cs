@@ -157,13 +157,14 @@ namespace dalviZaService.UserControls
                 {
 
                     //解压本地压缩文件
-                    FastZip fastZip = new FastZip(new FastZipEvents
+                    FastZipEvents fastZipEvents = new FastZipEvents
                     {
-                        ProcessDirectory = ExtructDir,
                         ProcessFile = ExtructFile,
                         FileFailure = ExtructFileFailed,
                         DirectoryFailure = ExtructDirFailed
-                    });
+                    };
+                    fastZipEvents.ProcessDirectory += ExtructDir;
+                    FastZip fastZip = new FastZip(fastZipEvents);
 
                     fastZip.CreateEmptyDirectories = true;
                     fastZip.ExtractZip(srcFilePath, Config.InstallPath, "");
