@@ -45,6 +45,7 @@ namespace dalviZaService.UserControls
             this.lblTilte.Name = "lblTilte";
             this.lblTilte.Size = new System.Drawing.Size(0, 17);
             this.lblTilte.TabIndex = 17;
+            this.lblTilte.Text = "安装完成";
             // 
             // picOpen
             // 
