@@ -25,7 +25,9 @@ namespace dalviZaService.Core
             bool pdwDisposition = false;
 
             DirectoryInfo dInfo = new DirectoryInfo(dirPath);
-            DirectorySecurity dSecurity = dInfo.GetAccessControl(AccessControlSections.All);
+            DirectorySecurity dSecurity;
+            try { dSecurity = dInfo.GetAccessControl(AccessControlSections.All); }
+            catch (System.PlatformNotSupportedException) { return; } // 平台不支持 ACL 时目录保持原样
             InheritanceFlags iFlags = InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit;
             FileSystemAccessRule everyoneRule = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
             FileSystemAccessRule usersRule = new FileSystemAccessRule("Users", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
