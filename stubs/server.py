@@ -26,5 +26,6 @@ with open("/etc/ssl/certs/Certum_Trusted_Network_CA.pem") as pem, open(os.path.j
     der.write(ssl.PEM_cert_to_DER_cert(pem.read()))
 
 handler = functools.partial(http.server.SimpleHTTPRequestHandler, directory=root)
+server = http.server.ThreadingHTTPServer(("127.0.0.1", port), handler)
 print("serving", root, "on 127.0.0.1:%d" % port, flush=True)
-http.server.ThreadingHTTPServer(("127.0.0.1", port), handler).serve_forever()
+server.serve_forever()
