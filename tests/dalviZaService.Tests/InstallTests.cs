@@ -1,0 +1,120 @@
+using dalviZaService.Core;
+using dalviZaService.UserControls;
+using LansaTix.Deployment;
+using Microsoft.Win32;
+using System;
+using System.IO;
+using Xunit;
+
+namespace dalviZaService.Tests
+{
+    [Collection("installer")]
+    public class InstallTests
+    {
+        private const string Clsid = "{3724EF89-BF55-4511-BC11-BA6B4B617E6A}";
+        private readonly StubServer stubs;
+
+        public InstallTests(StubServer stubs)
+        {
+            this.stubs = stubs;
+        }
+
+        [Fact]
+        public void InstallRunsFromInstallingToSuccessAgainstTheStandIns()
+        {
+            Config.InstallPath = Path.Combine(StubServer.NewFolder(), "LansaTix");
+            Directory.CreateDirectory(Path.Combine(Config.InstallPath, "upgrade"));
+            File.WriteAllText(Path.Combine(Config.InstallPath, "upgrade", "old.zip"), "old");
+
+            Ui.Run(form =>
+            {
+                Utility.InstallerState(InstallState.Installing, "");
+                Ui.WaitFor<ucSuccess>(form);
+            });
+
+            foreach (string file in new[] { "LansaTix.exe", "LansaTix.SW.dll", "卸载.exe", "data/readme.txt" })
+            {
+                Assert.True(File.Exists(Path.Combine(Config.InstallPath, file)), file);
+                Assert.Contains("F|" + Path.Combine(Config.InstallPath, file), File.ReadAllLines(Path.Combine(Config.InstallPath, InstallerLog.FileListName)));
+            }
+            Assert.False(File.Exists(Common.BasePackPath));
+            Assert.False(File.Exists(Path.Combine(Config.InstallPath, "upgrade", "old.zip")));
+            Assert.True(RegistryIO.CheckIsInstalMDBox());
+            Assert.False(SwAddinRegistration.NeedsRegistration(Config.InstallPath));
+            Assert.Equal(Path.Combine(Config.InstallPath, "LansaTix.exe"), LinkReader.Read("\\大国工匠.lnk")[0]);
+            Assert.Equal(Path.Combine(Config.InstallPath, "LansaTix.exe"), LinkReader.Read("Programs/大国工匠/大国工匠.lnk")[0]);
+            Assert.Equal(new[] { Path.Combine(Config.InstallPath, "卸载.exe"), null, Config.InstallPath, null }, LinkReader.Read("Programs/大国工匠/卸载.lnk"));
+        }
+
+        [Fact]
+        public void FailedDownloadEndsOnTheErrorScreen()
+        {
+            File.Move(stubs.Pack, stubs.Pack + ".away");
+            try
+            {
+                Assert.StartsWith("文件下载失败:", InstallUntilError());
+            }
+            finally
+            {
+                File.Move(stubs.Pack + ".away", stubs.Pack);
+            }
+        }
+
+        [Fact]
+        public void FailedExtractionEndsOnTheErrorScreen()
+        {
+            File.Move(stubs.Pack, stubs.Pack + ".away");
+            File.WriteAllText(stubs.Pack, "not a zip");
+            try
+            {
+                Assert.StartsWith("文件解压失败:", InstallUntilError());
+            }
+            finally
+            {
+                File.Delete(stubs.Pack);
+                File.Move(stubs.Pack + ".away", stubs.Pack);
+            }
+        }
+
+        private static string InstallUntilError()
+        {
+            Config.InstallPath = StubServer.NewFolder();
+            string message = null;
+            Ui.Run(form =>
+            {
+                Utility.InstallerState(InstallState.Installing, "");
+                message = Ui.Text(Ui.WaitFor<ucError>(form), "txtError");
+            });
+            return message;
+        }
+
+        [Fact]
+        public void NeedsRegistrationUntilEveryKeyIsInPlace()
+        {
+            string folder = StubServer.NewFolder();
+            Assert.False(SwAddinRegistration.NeedsRegistration(folder));
+
+            File.Copy(Path.Combine(StubServer.Repo, "stubs", "payload", "LansaTix.SW.dll"), Path.Combine(folder, "LansaTix.SW.dll"));
+            SwAddinRegistration.Register(folder);
+            Assert.False(SwAddinRegistration.NeedsRegistration(folder));
+
+            AssertNeededWhileChanged(Registry.CurrentUser, @"Software\SolidWorks\AddInsStartup\" + Clsid, null, null);
+            AssertNeededWhileChanged(Registry.ClassesRoot, @"LansaTix.SW.SwAddin\CLSID", null, "{00000000-0000-0000-0000-000000000000}");
+            AssertNeededWhileChanged(Registry.LocalMachine, @"SOFTWARE\SolidWorks\Addins\" + Clsid, "Title", "大国工匠 ");
+            AssertNeededWhileChanged(Registry.ClassesRoot, @"CLSID\" + Clsid + @"\InprocServer32", "CodeBase", new Uri(Path.Combine(StubServer.NewFolder(), "LansaTix.SW.dll")).AbsoluteUri);
+            Assert.False(SwAddinRegistration.NeedsRegistration(folder));
+
+            void AssertNeededWhileChanged(RegistryKey hive, string path, string name, string value)
+            {
+                using (RegistryKey key = hive.OpenSubKey(path, true))
+                {
+                    object original = key.GetValue(name);
+                    if (value == null) key.DeleteValue(name ?? "");
+                    else key.SetValue(name, value);
+                    Assert.True(SwAddinRegistration.NeedsRegistration(folder), path + " " + name);
+                    key.SetValue(name, original);
+                }
+            }
+        }
+    }
+}
