@@ -26,7 +26,7 @@ chmod +x "$work/Microsoft.NET/Framework64/v4.0.30319/RegAsm.exe"
 python3 "$stubs/server.py" "$port" &
 server=$!
 trap 'kill $server' EXIT
-until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.2; done
+until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do kill -0 $server; sleep 0.2; done
 
 cd "$work"
 DALVIZA_DOMAIN="http://127.0.0.1:$port" mono "$exe_dir/dalviZaService.exe"
