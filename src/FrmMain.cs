@@ -22,7 +22,7 @@ namespace dalviZaService
         }
 
         /// <summary>
-        /// 显示安装状态对应的页面，旧页面移除并释放
+        /// 显示安装状态对应的页面，旧页面移除但不释放，仍在工作的页面可以完成并报告结果
         /// </summary>
         public void ShowState(InstallState state, string msg)
         {
@@ -47,7 +47,6 @@ namespace dalviZaService
             if (old != null)
             {
                 this.Controls.Remove(old);
-                old.Dispose();
             }
 
             if (screen is ucInstalling installing)

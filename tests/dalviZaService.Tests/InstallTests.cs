@@ -47,6 +47,26 @@ namespace dalviZaService.Tests
         }
 
         [Fact]
+        public void SslRetryInstallsAfterTheErrorScreenIsUp()
+        {
+            Config.InstallPath = Path.Combine(StubServer.NewFolder(), "LansaTix");
+            // A folder in the pack's place fails the first download at once, before the retry's turn.
+            File.Delete(Common.BasePackPath);
+            Directory.CreateDirectory(Common.BasePackPath);
+            Ui.Run(form =>
+            {
+                form.ShowState(InstallState.Installing, "");
+                ucInstalling installing = (ucInstalling)form.Controls[0];
+                Directory.Delete(Common.BasePackPath);
+                // In the same turn of the UI thread, what the download's handler does on an SSL/TLS failure.
+                Utility.InstallerState(InstallState.Error, "文件下载失败:SSL/TLS");
+                installing.Start();
+                Ui.WaitFor<ucSuccess>(form);
+            });
+            Assert.True(File.Exists(Path.Combine(Config.InstallPath, "LansaTix.exe")));
+        }
+
+        [Fact]
         public void FailedDownloadEndsOnTheErrorScreen()
         {
             File.Move(stubs.Pack, stubs.Pack + ".away");

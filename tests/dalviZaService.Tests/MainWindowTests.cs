@@ -45,10 +45,8 @@ namespace dalviZaService.Tests
         {
             Ui.Run(form =>
             {
-                Control choose = form.Controls[0];
                 Utility.InstallerState(InstallState.Error, "文件下载失败:测试");
                 ucError error = Ui.WaitFor<ucError>(form, 10);
-                Assert.True(choose.IsDisposed);
                 Assert.Equal("文件下载失败:测试", Ui.Text(error, "txtError"));
                 Assert.False(string.IsNullOrEmpty(Ui.Text(error, "txtTips")));
 

@@ -1,4 +1,3 @@
-using dalviZaService.UserControls;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -119,8 +118,7 @@ namespace dalviZaService.Tests
             Stopwatch watch = Stopwatch.StartNew();
             while (!(form.Controls[0] is T))
             {
-                Assert.True(watch.Elapsed.TotalSeconds < seconds && !(typeof(T) == typeof(ucSuccess) && form.Controls[0] is ucError),
-                    "on " + form.Controls[0].GetType().Name + ": " + Text(form, "txtError"));
+                Assert.True(watch.Elapsed.TotalSeconds < seconds, "on " + form.Controls[0].GetType().Name + ": " + Text(form, "txtError"));
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
