@@ -77,11 +77,12 @@ namespace dalviZaService.Tests
     public static class Ui
     {
         private static readonly BlockingCollection<Action> work = StartUiThread();
+        private static Thread thread;
 
         private static BlockingCollection<Action> StartUiThread()
         {
             BlockingCollection<Action> queue = new BlockingCollection<Action>();
-            Thread thread = new Thread(() =>
+            thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 foreach (Action action in queue.GetConsumingEnumerable()) action();
@@ -108,7 +109,12 @@ namespace dalviZaService.Tests
                 catch (Exception ex) { error = ex; }
                 finally { done.Set(); }
             });
-            done.Wait();
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done.Wait(1000))
+            {
+                Assert.True(thread.IsAlive, "the UI thread has ended: the tests need an X display (DISPLAY)");
+                Assert.True(watch.Elapsed.TotalMinutes < 3, "the UI thread is stuck");
+            }
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
