@@ -1,10 +1,11 @@
 """Stand-in for the download server: lays out Release/rennerio/rennerio_Release.zip (zipped now
-from stubs/payload), placeholder Environment/NDP452-KB2901907-x86-x64.exe and vc_redist.x86.exe,
+from stubs/payload), Environment/NDP452-KB2901907-x86-x64.exe and vc_redist.x86.exe (both
+stubs/bin/RuntimeSetup.exe, built by stubs/build.sh),
 and Environment/ctnca.cer (the Certum Trusted Network CA, DER, from the system's CA store), then
 serves the folder on 127.0.0.1 with http.server.
 
 Usage: python3 stubs/server.py PORT [FOLDER]   (FOLDER: a new temporary folder by default)"""
-import functools, http.server, os, ssl, sys, tempfile, zipfile
+import functools, http.server, os, shutil, ssl, sys, tempfile, zipfile
 
 here = os.path.dirname(os.path.abspath(__file__))
 port = int(sys.argv[1])
@@ -20,8 +21,7 @@ with zipfile.ZipFile(os.path.join(root, "Release", "rennerio", "rennerio_Release
             pack.write(path, os.path.relpath(path, payload))
 
 for name in ("NDP452-KB2901907-x86-x64.exe", "vc_redist.x86.exe"):
-    with open(os.path.join(root, "Environment", name), "w") as placeholder:
-        placeholder.write("placeholder for a Windows installer\n")
+    shutil.copy(os.path.join(here, "bin", "RuntimeSetup.exe"), os.path.join(root, "Environment", name))
 with open("/etc/ssl/certs/Certum_Trusted_Network_CA.pem") as pem, open(os.path.join(root, "Environment", "ctnca.cer"), "wb") as der:
     der.write(ssl.PEM_cert_to_DER_cert(pem.read()))
 
