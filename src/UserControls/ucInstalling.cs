@@ -80,7 +80,11 @@ namespace dalviZaService.UserControls
 
             VisibleTip("正在检查环境...");
             HttpCore httpClient = new HttpCore();
-            CheckTheEnvironment(httpClient);
+            if (!CheckTheEnvironment(httpClient))
+            {
+                _isLb = false;
+                return;
+            }
 
             //开始下载
             VisibleTip("正在下载安装包...");
@@ -208,7 +212,7 @@ namespace dalviZaService.UserControls
             const int NET452ReleaseKey = 379893;
 
             var release = GetDotnet45Release();
-            if (release < NET452ReleaseKey)
+            if (release == null || release < NET452ReleaseKey)
                 return false;
 
             FileInfo clrFile = new FileInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), @"Microsoft.NET\Framework\v4.0.30319\clr.dll"));
@@ -257,7 +261,7 @@ namespace dalviZaService.UserControls
             return true;
         }
 
-        private void CheckTheEnvironment(HttpCore client)
+        private bool CheckTheEnvironment(HttpCore client)
         {
             try
             {
@@ -276,16 +280,12 @@ namespace dalviZaService.UserControls
                         client.DownLoadFileSyn(Common.downHost + "/Environment/NDP452-KB2901907-x86-x64.exe", installPath);
                     }
 
-                    try
-                    {
-                        VisibleTip("正在安装 .NET Framework 4.5.2...");
-                        ProcessStartInfo psi = new ProcessStartInfo(installPath);
-                        psi.UseShellExecute = true;
-                        psi.CreateNoWindow = true;
-                        psi.WindowStyle = ProcessWindowStyle.Hidden;
-                        Process.Start(psi);
-                    }
-                    catch { }
+                    VisibleTip("正在安装 .NET Framework 4.5.2...");
+                    ProcessStartInfo psi = new ProcessStartInfo(installPath);
+                    psi.UseShellExecute = true;
+                    psi.CreateNoWindow = true;
+                    psi.WindowStyle = ProcessWindowStyle.Hidden;
+                    Process.Start(psi).WaitForExit();
                 }
 
                 // --- VC++ x86 运行库 ---
@@ -303,22 +303,20 @@ namespace dalviZaService.UserControls
                         client.DownLoadFileSyn(Common.downHost + "/Environment/vc_redist.x86.exe", installPath);
                     }
 
-                    try
-                    {
-                        VisibleTip("正在安装 VC++ 运行库...");
-                        ProcessStartInfo psi = new ProcessStartInfo(installPath);
-                        psi.UseShellExecute = true;
-                        psi.CreateNoWindow = true;
-                        psi.WindowStyle = ProcessWindowStyle.Hidden;
-                        Process.Start(psi);
-                    }
-                    catch { }
+                    VisibleTip("正在安装 VC++ 运行库...");
+                    ProcessStartInfo psi = new ProcessStartInfo(installPath);
+                    psi.UseShellExecute = true;
+                    psi.CreateNoWindow = true;
+                    psi.WindowStyle = ProcessWindowStyle.Hidden;
+                    Process.Start(psi).WaitForExit();
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 Utility.InstallerState(InstallState.Error, "环境安装失败:" + ex.Message);
                 Utility.WriteLog("环境安装失败", ex.ToString());
+                return false;
             }
         }
 

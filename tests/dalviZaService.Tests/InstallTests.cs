@@ -4,6 +4,7 @@ using LansaTix.Deployment;
 using Microsoft.Win32;
 using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace dalviZaService.Tests
@@ -12,6 +13,7 @@ namespace dalviZaService.Tests
     public class InstallTests
     {
         private const string Clsid = "{3724EF89-BF55-4511-BC11-BA6B4B617E6A}";
+        private const string Ndp = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
         private readonly StubServer stubs;
 
         public InstallTests(StubServer stubs)
@@ -77,6 +79,32 @@ namespace dalviZaService.Tests
             finally
             {
                 File.Move(stubs.Pack + ".away", stubs.Pack);
+            }
+        }
+
+        [Fact]
+        public void FailedRuntimeDownloadEndsTheInstallAfterTheEarlierInstallerHasRun()
+        {
+            // Only .NET Framework 4.0 here: its clr.dll, no Release value. The 4.5.2 installer runs;
+            // then the VC++ runtime cannot be downloaded, and the pack is not.
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Ndp))
+                key.DeleteValue("Release", false);
+            string clr = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), @"Microsoft.NET\Framework\v4.0.30319\clr.dll");
+            File.WriteAllText(clr, "clr");
+            string vcRedist = Path.Combine(stubs.Root, "Environment", "vc_redist.x86.exe");
+            File.Move(vcRedist, vcRedist + ".away");
+            try
+            {
+                Assert.StartsWith("环境安装失败:", InstallUntilError());
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Ndp))
+                    Assert.Equal(379893, key.GetValue("Release"));
+                Thread.Sleep(1000);
+                Assert.False(File.Exists(Common.BasePackPath));
+            }
+            finally
+            {
+                File.Delete(clr);
+                File.Move(vcRedist + ".away", vcRedist);
             }
         }
 
