@@ -22,6 +22,7 @@ namespace dalviZaService.UserControls
         string[] bg_arr = new string[] { "new_bg1", "new_bg2", "new_bg3", "new_bg4", "new_bg5" };
 
         bool _isLb = false;
+        bool _sslRetried = false;
         public ucInstalling()
         {
             InitializeComponent();
@@ -105,9 +106,10 @@ namespace dalviZaService.UserControls
                     Utility.InstallerState(InstallState.Error, "文件下载失败:" + arg.Error.Message);
                     Utility.WriteLog("文件下载失败", arg.Error.ToString());
 
-                    // 检查是否为SSL/TLS错误并修复
-                    if (arg.Error.Message.Contains("SSL/TLS"))
+                    // 检查是否为SSL/TLS错误并修复，只重试一次
+                    if (arg.Error.Message.Contains("SSL/TLS") && !_sslRetried)
                     {
+                        _sslRetried = true;
                         string currentDomain = DomainSelector.ReplaceDomain("https://api60.installer.example");
                         CheckAndFixSsl(currentDomain);
                         // 重试下载

@@ -3,8 +3,12 @@ using dalviZaService.UserControls;
 using LansaTix.Deployment;
 using Microsoft.Win32;
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 
 namespace dalviZaService.Tests
@@ -105,6 +109,68 @@ namespace dalviZaService.Tests
             {
                 File.Delete(clr);
                 File.Move(vcRedist + ".away", vcRedist);
+            }
+        }
+
+        [Fact]
+        public void PackRefusedOverSslIsRetriedOnceAfterTheRuntimeInstallersHaveFinished()
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Ndp))
+                key.DeleteValue("Release", false);
+            int packRequests = 0;
+            object releaseAtFirstPackRequest = null;
+            // In the download server's place: the runtime installers are served, the pack is refused over SSL/TLS.
+            stubs.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(Environment.GetEnvironmentVariable("DALVIZA_DOMAIN") + "/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    string path = context.Request.Url.AbsolutePath;
+                    if (path.StartsWith("/Environment/"))
+                    {
+                        byte[] file = File.ReadAllBytes(stubs.Root + path);
+                        context.Response.ContentLength64 = file.Length;
+                        context.Response.OutputStream.Write(file, 0, file.Length);
+                    }
+                    else
+                    {
+                        if (path.StartsWith("/Release/") && Interlocked.Increment(ref packRequests) == 1)
+                        {
+                            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Ndp))
+                                releaseAtFirstPackRequest = key.GetValue("Release");
+                        }
+                        context.Response.StatusCode = 403;
+                        context.Response.StatusDescription = "SSL/TLS required";
+                    }
+                    context.Response.Close();
+                }
+            });
+            try
+            {
+                Config.InstallPath = StubServer.NewFolder();
+                Ui.Run(form =>
+                {
+                    Utility.InstallerState(InstallState.Installing, "");
+                    Ui.WaitFor<ucError>(form);
+                    Stopwatch watch = Stopwatch.StartNew();
+                    while (watch.Elapsed.TotalSeconds < 3)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Assert.StartsWith("文件下载失败:", Ui.Text(Ui.WaitFor<ucError>(form), "txtError"));
+                });
+                Assert.Equal(379893, releaseAtFirstPackRequest);
+                Assert.Equal(2, packRequests);
+            }
+            finally
+            {
+                listener.Stop();
+                stubs.Start();
             }
         }
 

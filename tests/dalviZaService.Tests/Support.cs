@@ -27,7 +27,7 @@ namespace dalviZaService.Tests
         public static readonly string Repo = FindRepo();
         public readonly string Root = NewFolder();
         public readonly string WorkDir = NewFolder();
-        private readonly Process server;
+        private Process server;
 
         public StubServer()
         {
@@ -37,7 +37,11 @@ namespace dalviZaService.Tests
             File.WriteAllText(Path.Combine(tool, "RegAsm.exe"), "#!/bin/sh\nexec mono \"" + Path.Combine(Repo, "stubs", "bin", "RegAsm.exe") + "\" \"$@\"\n");
             Process.Start("chmod", "+x \"" + Path.Combine(tool, "RegAsm.exe") + "\"").WaitForExit();
             Environment.CurrentDirectory = WorkDir;
+            Start();
+        }
 
+        public void Start()
+        {
             int port = new Uri(Environment.GetEnvironmentVariable("DALVIZA_DOMAIN")).Port;
             server = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Repo, "stubs", "server.py") + "\" " + port + " \"" + Root + "\"")
             {
@@ -64,9 +68,15 @@ namespace dalviZaService.Tests
             return folder;
         }
 
-        public void Dispose()
+        public void Stop()
         {
             server.Kill();
+            server.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Stop();
         }
     }
 
