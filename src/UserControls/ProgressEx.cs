@@ -86,12 +86,16 @@ namespace dalviZaService.UserControls
             Rectangle rect = new Rectangle(0, 0, this.Width - 1, this.Height - 1);
 
             //绘制底色
-            GraphicsPath path = DrawRoundRect(rect.X, rect.Y, rect.Width, rect.Height, Radius);
             // The track rectangle is one pixel smaller than the control so its right and bottom
             // edges stay inside the drawable area; the outline uses the fill color, so it only
             // smooths the edge.
-            g.FillPath(new SolidBrush(BackColorEx), path);
-            g.DrawPath(new Pen(new SolidBrush(BackColorEx)), path);
+            using (GraphicsPath path = DrawRoundRect(rect.X, rect.Y, rect.Width, rect.Height, Radius))
+            using (SolidBrush backBrush = new SolidBrush(BackColorEx))
+            using (Pen backPen = new Pen(backBrush))
+            {
+                g.FillPath(backBrush, path);
+                g.DrawPath(backPen, path);
+            }
 
             // 进度条
             if (this.Value > 1)
@@ -99,8 +103,11 @@ namespace dalviZaService.UserControls
                 // Fill width is Width scaled by Value/Maximum, less one: for Width 400, Maximum
                 // 100 and Value 25 it is 400 / 100 * 25 - 1 = 99 pixels. Values 0 and 1 skip this
                 // block and show an empty track.
-                GraphicsPath highPath = DrawRoundRect(rect.X, rect.Y, (int)(((double)Width) / Maximum * Value) - 1, rect.Height, Radius);
-                g.FillPath(new SolidBrush(HighColor), highPath);
+                using (GraphicsPath highPath = DrawRoundRect(rect.X, rect.Y, (int)(((double)Width) / Maximum * Value) - 1, rect.Height, Radius))
+                using (SolidBrush highBrush = new SolidBrush(HighColor))
+                {
+                    g.FillPath(highBrush, highPath);
+                }
             }
         }
 

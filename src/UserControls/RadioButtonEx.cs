@@ -36,18 +36,26 @@ namespace dalviZaService.UserControls
             Rectangle rect2 = new Rectangle(3, 3, 8, 8);
             if (Checked)
             {
-                g.DrawEllipse(new Pen(new SolidBrush(HighColor)), rect);
-                g.FillEllipse(new SolidBrush(HighColor), rect2);
+                using (SolidBrush highBrush = new SolidBrush(HighColor))
+                using (Pen highPen = new Pen(highBrush))
+                {
+                    g.DrawEllipse(highPen, rect);
+                    g.FillEllipse(highBrush, rect2);
+                }
             }
             else
             {
-                g.DrawEllipse(new Pen(new SolidBrush(NormalColor)), rect);
+                using (Pen normalPen = new Pen(NormalColor))
+                {
+                    g.DrawEllipse(normalPen, rect);
+                }
                 g.FillEllipse(Brushes.White, rect2);
             }
-            Brush brus = Checked ? Brushes.Black : new SolidBrush(Color.FromArgb(154, 155, 162));
-
-            // Text starts at x = 17, three pixels right of the 14-pixel ring.
-            g.DrawString(this.Text, this.Font, brus, 17, 0);
+            using (Brush brus = new SolidBrush(Checked ? Color.Black : Color.FromArgb(154, 155, 162)))
+            {
+                // Text starts at x = 17, three pixels right of the 14-pixel ring.
+                g.DrawString(this.Text, this.Font, brus, 17, 0);
+            }
         }
     }
 }

@@ -62,8 +62,10 @@ namespace dalviZaService.UserControls
 
                     this.Invoke(new Action(() =>
                     {
+                        Image old = pictureBox2.Image;
                         pictureBox2.SizeMode = PictureBoxSizeMode.StretchImage;
                         pictureBox2.Image = (Bitmap)Resources.ResourceManager.GetObject(bg_arr[bgIndex]);
+                        old?.Dispose();
                     }));
 
                     bgIndex++;
