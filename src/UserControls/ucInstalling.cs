@@ -442,13 +442,13 @@ namespace dalviZaService.UserControls
                 shortcut.Save(finalName);
 
                 //放置在开始菜单中的快捷方式
-                string zipFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu), @"Programs", Config.ProductName);
-                if (!Directory.Exists(zipFile))
+                string startMenuDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu), @"Programs", Config.ProductName);
+                if (!Directory.Exists(startMenuDir))
                 {
-                    Directory.CreateDirectory(zipFile);
+                    Directory.CreateDirectory(startMenuDir);
                 }
-                string zipFinalName = Path.Combine(zipFile, Config.ShortName + ".lnk");
-                shortcut.Save(zipFinalName);
+                string startMenuShortcutPath = Path.Combine(startMenuDir, Config.ShortName + ".lnk");
+                shortcut.Save(startMenuShortcutPath);
 
                 //创建卸载快捷方式
                 Shortcut uninstallShortcut = new Shortcut();
@@ -457,7 +457,7 @@ namespace dalviZaService.UserControls
                 uninstallShortcut.WorkingDirectory = Config.InstallPath;
                 uninstallShortcut.Description = "";
 
-                string uninstallShortcutPath = Path.Combine(zipFile, "卸载.lnk");
+                string uninstallShortcutPath = Path.Combine(startMenuDir, "卸载.lnk");
                 uninstallShortcut.Save(uninstallShortcutPath);
 
                 Utility.InstallerState(InstallState.Success, "");
