@@ -33,8 +33,8 @@ namespace dalviZaService.Core
             }
         }
 
-        public static readonly string EVN = "Release";
-        public static readonly string PackName = "rennerio_" + EVN + ".zip";
-        public static readonly string BasePackUrl = downHost + "/" + EVN + "/rennerio/" + PackName;
+        public static readonly string ENV = "Release";
+        public static readonly string PackName = "rennerio_" + ENV + ".zip";
+        public static readonly string BasePackUrl = downHost + "/" + ENV + "/rennerio/" + PackName;
     }
 }
