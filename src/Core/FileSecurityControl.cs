@@ -8,7 +8,7 @@ namespace dalviZaService.Core
     {
         public static void AddSecurityControll2File(string filePath)
         {
-            System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
+            FileInfo fileInfo = new FileInfo(filePath);
             FileSecurity fileSecurity = fileInfo.GetAccessControl();
             fileSecurity.AddAccessRule(new FileSystemAccessRule("Everyone",
                 FileSystemRights.FullControl, AccessControlType.Allow));
@@ -22,7 +22,7 @@ namespace dalviZaService.Core
         /// </summary>
         public static void AddSecurityControll2Folder(string dirPath)
         {
-            bool pdwDisposition = false;
+            bool modified = false;
 
             DirectoryInfo dInfo = new DirectoryInfo(dirPath);
             DirectorySecurity dSecurity;
@@ -32,8 +32,8 @@ namespace dalviZaService.Core
             FileSystemAccessRule everyoneRule = new FileSystemAccessRule("Everyone", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
             FileSystemAccessRule usersRule = new FileSystemAccessRule("Users", FileSystemRights.FullControl, iFlags, PropagationFlags.None, AccessControlType.Allow);
 
-            dSecurity.ModifyAccessRule(AccessControlModification.Add, everyoneRule, out pdwDisposition);
-            dSecurity.ModifyAccessRule(AccessControlModification.Add, usersRule, out pdwDisposition);
+            dSecurity.ModifyAccessRule(AccessControlModification.Add, everyoneRule, out modified);
+            dSecurity.ModifyAccessRule(AccessControlModification.Add, usersRule, out modified);
 
             dInfo.SetAccessControl(dSecurity);
         }
