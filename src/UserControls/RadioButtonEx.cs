@@ -11,7 +11,7 @@ namespace dalviZaService.UserControls
     /// <summary>
     ///  Radio Button
     /// </summary>
-    public class RadioButtonEx : System.Windows.Forms.RadioButton
+    public class RadioButtonEx : RadioButton
     {
         private Color HighColor = Color.FromArgb(63, 130, 255);
         private Color NormalColor = Color.FromArgb(224, 227, 238);
@@ -51,10 +51,10 @@ namespace dalviZaService.UserControls
                 }
                 g.FillEllipse(Brushes.White, rect2);
             }
-            using (Brush brus = new SolidBrush(Checked ? Color.Black : Color.FromArgb(154, 155, 162)))
+            using (Brush textBrush = new SolidBrush(Checked ? Color.Black : Color.FromArgb(154, 155, 162)))
             {
                 // Text starts at x = 17, three pixels right of the 14-pixel ring.
-                g.DrawString(this.Text, this.Font, brus, 17, 0);
+                g.DrawString(this.Text, this.Font, textBrush, 17, 0);
             }
         }
     }
