@@ -1,5 +1,3 @@
-using dalviZaService.Core;
-
 namespace dalviZaService.Core
 {
     public class Config

@@ -28,12 +28,12 @@ namespace dalviZaService.UserControls
         /// <summary>
         /// 进度条的颜色
         /// </summary>
-        private System.Drawing.Color _HighColor = Color.FromArgb(79, 123, 240);
+        private Color _HighColor = Color.FromArgb(79, 123, 240);
 
         /// <summary>
         /// 进度条的颜色
         /// </summary>
-        public System.Drawing.Color HighColor
+        public Color HighColor
         {
             get { return _HighColor; }
             set

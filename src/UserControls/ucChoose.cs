@@ -38,11 +38,11 @@ namespace dalviZaService.UserControls
             // 1024 = 10,485,760 bytes; a process whose properties throw, such as one that has
             // exited, is skipped and not counted.
             int i = 0;
-            foreach (var item in System.Diagnostics.Process.GetProcessesByName("SLDWORKS"))
+            foreach (var item in Process.GetProcessesByName("SLDWORKS"))
             {
                 try
                 {
-                    if (item.MainWindowHandle != System.IntPtr.Zero || item.WorkingSet64 > 10 * 1024 * 1024)
+                    if (item.MainWindowHandle != IntPtr.Zero || item.WorkingSet64 > 10 * 1024 * 1024)
                     {
                         i++;
                     }
@@ -51,12 +51,7 @@ namespace dalviZaService.UserControls
                 {
                 }
             }
-            bool isopen = false;
-            if (i > 0)
-            {
-                isopen = true;
-            }
-            return isopen;
+            return i > 0;
         }
         // 工具法 通用方法检测多个名称并确认
         private static bool IsClientRunning(params string[] processNames)
@@ -103,24 +98,23 @@ namespace dalviZaService.UserControls
         }
         private void picInstall_Click(object sender, EventArgs e)
         {
-            if (ucChoose.IsClientRunning("LansaTix", "LansaTix.Core"))
+            if (IsClientRunning("LansaTix", "LansaTix.Core"))
             {
-                System.Windows.Forms.MessageBox.Show("请先关闭打开的大国工匠客户端!\n再开始安装!", "温馨提示",
+                MessageBox.Show("请先关闭打开的大国工匠客户端!\n再开始安装!", "温馨提示",
                                    MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             if (AskSwIsOpen())
             {
-                System.Windows.Forms.MessageBox.Show("请先关闭所有打开的solidworks!\n再开始安装!", "温馨提示",
+                MessageBox.Show("请先关闭所有打开的solidworks!\n再开始安装!", "温馨提示",
                                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
             string folder = this.txtFolder.Text;
 
-            bool isInstall = RegistryIO.CheckIsInstalMDBox();
-            if (isInstall)
+            if (RegistryIO.CheckIsInstalMDBox())
             {
-                DialogResult result = System.Windows.Forms.MessageBox.Show("您已经安装过大国工匠了,是否继续安装？", "大国工匠",
+                DialogResult result = MessageBox.Show("您已经安装过大国工匠了,是否继续安装？", "大国工匠",
                      MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.No)
                 {
@@ -129,7 +123,7 @@ namespace dalviZaService.UserControls
             }
             if (string.IsNullOrEmpty(folder))
             {
-                System.Windows.Forms.MessageBox.Show(this.FindForm(), "安装路径不能为空!", "大国工匠",
+                MessageBox.Show(this.FindForm(), "安装路径不能为空!", "大国工匠",
                      MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
@@ -138,7 +132,7 @@ namespace dalviZaService.UserControls
             // case; subfolders of C are accepted.
             if (folder.Trim().Equals("C:\\", StringComparison.OrdinalIgnoreCase))
             {
-                System.Windows.Forms.MessageBox.Show(this.FindForm(), "安装路径不能安装在C盘根目录下!", "大国工匠",
+                MessageBox.Show(this.FindForm(), "安装路径不能安装在C盘根目录下!", "大国工匠",
                      MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
@@ -151,15 +145,15 @@ namespace dalviZaService.UserControls
                 }
                 // InstallPath must be set before the next line, which reads it back to choose the
                 // folder to secure.
-                dalviZaService.Core.Config.InstallPath = folder;
-                dalviZaService.Core.FileSecurityControl.AddSecurityControll2Folder(dalviZaService.Core.Config.InstallPath);
+                Config.InstallPath = folder;
+                FileSecurityControl.AddSecurityControll2Folder(Config.InstallPath);
                 // Reached only when folder creation and the security call both succeed; the catch
                 // below leaves the state unchanged so the user can pick another folder.
                 Utility.InstallerState(InstallState.Installing, "");
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(this.FindForm(), "请选择正确的安装目录!", "大国工匠",
+                MessageBox.Show(this.FindForm(), "请选择正确的安装目录!", "大国工匠",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Utility.WriteLog("请选择正确的安装目录", ex.ToString());
             }

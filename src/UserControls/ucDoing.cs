@@ -34,8 +34,8 @@ namespace dalviZaService.UserControls
             {
                 return;
             }
-            lblTitle.Text = dalviZaService.Core.Config.Title;
-            lblSecondTitle.Text = dalviZaService.Core.Config.SecondTitle;
+            lblTitle.Text = Config.Title;
+            lblSecondTitle.Text = Config.SecondTitle;
             lblSecondTitle2.Text = "暨装备制造业数字供应链平台";
             // Labels auto-size, so their widths already match the text set above; for a 720-wide
             // form and a 192-wide title, Left is (720 - 192) / 2 + 30 = 294.

@@ -28,7 +28,7 @@ namespace dalviZaService.UserControls
         {
             // Invoke runs the assignments on the thread that owns the text box and waits for them
             // to finish, so SetError can be called from a worker thread.
-            txtError.Invoke(new System.Action(() =>
+            txtError.Invoke(new Action(() =>
             {
                 txtError.Text = txt;
                 txtTips.Text = tips;

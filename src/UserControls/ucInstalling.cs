@@ -473,7 +473,7 @@ namespace dalviZaService.UserControls
         #region 主线程调用
         private void VisibleTip(string msg)
         {
-            lblTip.Invoke(new System.Action(() =>
+            lblTip.Invoke(new Action(() =>
             {
                 lblTip.Text = msg;
             }));

@@ -11,7 +11,7 @@ namespace dalviZaService.UserControls
         public ucSuccess()
         {
             InitializeComponent();
-            this.Load += new System.EventHandler(this.UcSuccess_Load);
+            this.Load += UcSuccess_Load;
         }
 
         private void UcSuccess_Load(object sender, EventArgs e)

@@ -17,7 +17,7 @@ namespace dalviZaService.UserControls
 
         private void picMin_Click(object sender, EventArgs e)
         {
-            this.FindForm().WindowState = System.Windows.Forms.FormWindowState.Minimized;
+            this.FindForm().WindowState = FormWindowState.Minimized;
         }
     }
 }
